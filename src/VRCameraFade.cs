@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using System.Collections;
 
 /// Simple visual effect to enable fading between scenes
@@ -75,6 +76,12 @@ public class VRCameraFade : MonoBehaviour
         // Enabled in Awake so the image is present for a fade-in on the first frames.
         m_FadeImage.enabled = true;
         fadeType = fadeState.fadeIn;
+        SceneManager.sceneLoaded += sceneLoaded;
+    }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= sceneLoaded;
     }
 
     //Function called on application start
@@ -87,7 +94,7 @@ public class VRCameraFade : MonoBehaviour
         }
     }
 
-    void sceneLoaded()
+    void sceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (m_FadeInOnSceneLoad)
         {

@@ -1,0 +1,23 @@
+// Stand-in for the Play Services Java binding types that src/Com names: declarations only,
+// nothing calls them.
+namespace Com.Google.Android.Gms.Common.Api
+{
+    public class Status
+    {
+    }
+
+    public abstract class PendingResult<R>
+    {
+    }
+
+    public class GoogleApiClient
+    {
+    }
+}
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    public class Stats_LoadPlayerStatsResultObject
+    {
+    }
+}
