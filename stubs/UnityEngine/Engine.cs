@@ -82,7 +82,7 @@ namespace UnityEngine
         public static void Save() => File.WriteAllLines(file, values.Select(p => p.Key + "=" + p.Value));
     }
 
-    public enum ThreadPriority { Low, BelowNormal, Normal, High }
+    public enum ThreadPriority { Low, BelowNormal }
 
     public static class Application
     {
