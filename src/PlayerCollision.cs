@@ -30,10 +30,12 @@ public class PlayerCollision : MonoBehaviour
             // this frame.
             controller.setGameOver();
 
+            // The lane spawner started them, so only it can stop them.
+            LaneSpawner laneSpawner = FindObjectOfType<LaneSpawner>();
             ArrayList al = controller.getCoroutines();
             foreach (Coroutine routine in al)
             {
-                StopCoroutine(routine);
+                laneSpawner.StopCoroutine(routine);
             }
 
             // Stop the vehicle's movememnt.

@@ -35,6 +35,8 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Host.toDestroy.Add(obj as GameObject);
 
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
+
+        public static T FindObjectOfType<T>() where T : Object => Host.Live.SelectMany(o => o.GetComponents<T>()).FirstOrDefault();
     }
 
     public class GameObject : Object
@@ -124,7 +126,12 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 
-        public void StopCoroutine(Coroutine routine) => routine.done = true;
+        // As in Unity, only a coroutine that this behaviour started.
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine.owner == this)
+                routine.done = true;
+        }
     }
 
     public class Transform : Component
