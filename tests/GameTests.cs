@@ -99,7 +99,7 @@ public class GameTests
         Run("wait 0.5");
         Assert.Equal(x + car.speed * 0.5f, car.transform.position.x, 2);
         Assert.NotEqual(0, wheel.localRotation.x);
-        Assert.Equal(car.transform.position.z * 0.1f / 15, car.GetComponent<AudioSource>().volume, 4);
+        Assert.Equal((15 - car.transform.position.z) * 0.1f / 15, car.GetComponent<AudioSource>().volume, 4);
     }
 
     [Fact]

@@ -118,10 +118,12 @@ namespace UnityEngine
         public float GetFloat(string name) => parameters.TryGetValue(name, out float value) ? value : 0;
     }
 
-    // No sound: Play counts the plays.
+    // No sound: Play counts the plays. The volume is kept between 0 and 1, as in Unity.
     public class AudioSource : Behaviour
     {
-        public float volume { get; set; } = 1;
+        float level = 1;
+
+        public float volume { get => level; set => level = Math.Clamp(value, 0, 1); }
         public int playCount { get; private set; }
 
         public void Play() => playCount++;
