@@ -57,7 +57,9 @@ public class GooglePlayScript : MonoBehaviour
     //save the score
     public static void ReportTheScore(int score)
     {
-        // On failure the rank is settled at once as -1, so the game-over screen still completes.
+        // Cleared first, so the game-over screen waits for this report's answer and not an earlier
+        // rank. On failure the rank is settled as -1, so the game-over screen still completes.
+        rankLoaded = false;
         Social.ReportScore(score, leaderboardID, (bool scoreSuccess) =>
         {
             if (scoreSuccess)

@@ -1,5 +1,6 @@
 // Stand-in for the Google Play Games plug-in: sign-in always succeeds; the leaderboard lives in
-// memory, keeps each player's best score per board and computes the player's rank from it.
+// memory, keeps each player's best score per board and computes the player's rank from it. As from
+// the real service, each answer comes later, at the start of the next frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,21 +48,21 @@ namespace GooglePlayGames
         public void Authenticate(Action<bool> callback)
         {
             signedIn = true;
-            callback(true);
+            Host.Later(() => callback(true));
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
             if (!signedIn)
             {
-                callback(false);
+                Host.Later(() => callback(false));
                 return;
             }
             if (!boards.TryGetValue(board, out var best))
                 boards[board] = best = new Dictionary<string, long>();
             if (!best.TryGetValue(PlayerId, out long old) || score > old)
                 best[PlayerId] = score;
-            callback(true);
+            Host.Later(() => callback(true));
         }
 
         // Player-centred: the player's own entry, or none when the player has no score.
@@ -71,7 +72,8 @@ namespace GooglePlayGames
             var scores = new List<IScore>();
             if (boards.TryGetValue(leaderboardId, out var best) && best.TryGetValue(PlayerId, out long mine))
                 scores.Add(new PlayGamesScore { rank = 1 + best.Values.Count(v => v > mine) });
-            callback(new LeaderboardScoreData { Scores = scores.ToArray() });
+            var data = new LeaderboardScoreData { Scores = scores.ToArray() };
+            Host.Later(() => callback(data));
         }
 
         class PlayGamesScore : IScore

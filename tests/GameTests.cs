@@ -64,8 +64,8 @@ public class GameTests
         var google = One<GooglePlayScript>();
         bool reported = false;
         Social.ReportScore(1, GPGSlds.leaderboard_high_scores, ok => reported = ok);
-        Assert.True(reported);
         Run("wait 2");
+        Assert.True(reported);
         Assert.Equal("Game", Scene);
         SceneManager.LoadScene(0);
         Run("wait 0.1");
@@ -180,7 +180,7 @@ public class GameTests
         Taxi.Boot(0);
         Run("wait 0.1");
         SceneManager.LoadScene(2);
-        Run("wait 0.1");
+        Run("wait 0.2");
         Assert.Equal(new[] { "Your score: 7", "7", "7", "1" }, new[] { "Keyboard Score", "Score", "Best Score", "Rank" }.Select(Label));
         Assert.Equal(7, PlayerPrefs.GetInt("HighestScore"));
         Assert.Equal(1, One<RectTransform>().localScale.x);
@@ -199,6 +199,12 @@ public class GameTests
         Run("wait 0.1");
         Assert.Equal(new[] { "7", "50", "-" }, new[] { "Score", "Best Score", "Rank" }.Select(Label));
         Assert.Equal(50, PlayerPrefs.GetInt("HighestScore"));
+        // Signed in, the next game over in the session waits for its own rank.
+        SceneManager.LoadScene(0);
+        Run("wait 0.1");
+        SceneManager.LoadScene(2);
+        Run("wait 0.2");
+        Assert.Equal("1", Label("Rank"));
     }
 
     [Fact]

@@ -17,6 +17,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> toDestroy = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
+        static List<Action> answers = new List<Action>();
         static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
         static int frame, sceneToLoad = -1;
         static AsyncOperation loading;
@@ -48,6 +49,7 @@ namespace UnityEngine
             coroutines.Clear();
             scenes.Clear();
             touching.Clear();
+            answers.Clear();
             sceneToLoad = -1;
             Time.timeScale = 1;
             Time.now = 0;
@@ -62,6 +64,9 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = step * Time.timeScale;
             Time.now += Time.deltaTime;
+            var due = answers;
+            answers = new List<Action>();
+            due.ForEach(answer => answer());
             foreach (var behaviour in Behaviours().Where(b => !b.started && b.enabled && !b.destroyed))
             {
                 behaviour.started = true;
@@ -89,6 +94,9 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
             Input.EndFrame();
         }
+
+        // A service's answer to a call, given at the start of the next frame.
+        internal static void Later(Action answer) => answers.Add(answer);
 
         internal static void LoadScene(int buildIndex, AsyncOperation operation)
         {
