@@ -51,7 +51,8 @@ public class VehicleMover : MonoBehaviour
         
         prevFrameDistance = currentFrameDistance;
         offset = Mathf.Abs(player.transform.position.z - gameObject.transform.position.z);
-        // Loudest (0.1) level with the player, silent from 15 away: an offset of 6 gives 9 * 0.1 / 15 = 0.06.
+        // Loudest (0.1) level with the player, silent from 15 away: an offset of 6 gives
+        // 9 * 0.1 / 15 = 0.06.
         volume = ((15 - offset)*0.1f) / 15;
         audioSource[0].volume = volume;
         if (gameController.gameOver) {
