@@ -20,7 +20,7 @@ public class GooglePlayScript : MonoBehaviour
     static Action<bool> OnAuthenticate;
     static Action<bool> OnReportScore;
     static Action<LeaderboardScoreData> OnCurrentUserRank;
-    static string leaderboardID = GPGSlds.leaderboard_high_scores;
+    static string leaderboardID = GPGSIds.leaderboard_high_scores;
 
 
     void Awake()

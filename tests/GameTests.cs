@@ -63,7 +63,7 @@ public class GameTests
         Run("wait 0.1");
         var google = One<GooglePlayScript>();
         bool reported = false;
-        Social.ReportScore(1, GPGSlds.leaderboard_high_scores, ok => reported = ok);
+        Social.ReportScore(1, GPGSIds.leaderboard_high_scores, ok => reported = ok);
         Run("wait 2");
         Assert.True(reported);
         Assert.Equal("Game", Scene);

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 /// Play Games ids. leaderboard_high_scores is the board GooglePlayScript reports scores to and
 /// reads the rank from.
 /// </summary>
-public static class GPGSlds
+public static class GPGSIds
 {
     public const string achievement_achievement2 = "ACHIEVEMENT_2_ID_PLACEHOLDER";
     public const string achievement_achievement3 = "ACHIEVEMENT_3_ID_PLACEHOLDER";
