@@ -36,7 +36,7 @@ namespace Com.Google.Android.Gms.Games.Stats {
         /// forceReload set to true asks for fresh data rather than locally cached stats. The answer
         /// arrives through the returned PendingResult.
         /// </summary>
-        global::Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(global::Com.Google.Android.Gms.Common.Api.GoogleApiClient apiClient, bool forceReload);
+        global::Com.Google.Android.Gms.Common.Api.PendingResult<global::Com.Google.Android.Gms.Games.Stats.Stats_LoadPlayerStatsResult> loadPlayerStats(global::Com.Google.Android.Gms.Common.Api.GoogleApiClient apiClient, bool forceReload);
     }
     
     // Metadata.xml XPath interface reference: path="/api/package[@name='com.google.android.gms.games.stats']/interface[@name='Stats.LoadPlayerStatsResult']"
