@@ -23,10 +23,10 @@ public class WheelRotation : MonoBehaviour
 		speed = vehicleMoverComponent.getSpeed();
 		// speed × deltaTime is the distance moved this frame. Dividing it by the 0.2 radius gives
 		// radians. Example: speed 4 and dt 0.02 give 0.08 / 0.2 = 0.4 rad, about 22.9°.
-		float degreesPerSecond = speed * Time.deltaTime; // distance traveled in this frame
-		float wheelPerimeter = 0.2f; // radius of the wheel
-		float numberOfRevolutions = degreesPerSecond / wheelPerimeter;
-		float rotationAngle = numberOfRevolutions * Mathf.Rad2Deg;
+		float distanceThisFrame = speed * Time.deltaTime; // distance traveled in this frame
+		float wheelRadius = 0.2f; // radius of the wheel
+		float angleInRadians = distanceThisFrame / wheelRadius;
+		float rotationAngle = angleInRadians * Mathf.Rad2Deg;
 		
 		if(!gameController.gameOver)
 		{
