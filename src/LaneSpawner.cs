@@ -86,7 +86,7 @@ public class LaneSpawner : MonoBehaviour
     public Transform spawnerParent;
 
     // An integer which symbolises the lane type grass, road or sidewalk.
-    private LaneSpawner.laneType lane;
+    private laneType lane;
 
     private int currentScore;
 
@@ -106,7 +106,7 @@ public class LaneSpawner : MonoBehaviour
     float horizontalSpawnIndex;
 
     Vector3 position;
-    private GameObject obj2;
+    private GameObject laneComponentPrefab;
     private GameObject instantiatedLaneComponent;
     private Vector3 hPosition;
 
@@ -114,7 +114,7 @@ public class LaneSpawner : MonoBehaviour
     private int spawnIntervalDifficulty;
     private float currentMaxVehicleSpeed;
     private float currentMinVehicleSpeed;
-    private LaneSpawner.direction vehicleDirection;
+    private direction vehicleDirection;
     private float vehicleSpeed;
     private int randomDirection;
     private int spawnInterval;
@@ -185,20 +185,20 @@ public class LaneSpawner : MonoBehaviour
         // Randomize the component to be spawned among grass - road - sidewalk
         randomComponent = generateRandomComponent(laneWeights);
         // Depends on laneType declaring grass, road, sidewalk in the same order as laneWeights.
-        lane = (LaneSpawner.laneType)randomComponent;
+        lane = (laneType)randomComponent;
 
 
 
         // Spawn the selected component on the Z-axis horizontally. 
-        if (lane == LaneSpawner.laneType.road)
+        if (lane == laneType.road)
         {
             Spawn(road, 0, null);
         }
-        if (lane == LaneSpawner.laneType.sidewalk)
+        if (lane == laneType.sidewalk)
         {
             Spawn(sidewalk, 1, sidewalkComponetsWeight);
         }
-        if (lane == LaneSpawner.laneType.grass)
+        if (lane == laneType.grass)
         {
             Spawn(grass, 1, grassComponentsWeight);
         }
@@ -219,7 +219,7 @@ public class LaneSpawner : MonoBehaviour
         // lane.
         horizontalSpawnIndex = -horizontalSpawnHorizon;
         position = nextLaneOffset * Vector3.forward;
-        obj2 = null;
+        laneComponentPrefab = null;
         instantiatedLaneComponent = null;
 
         while ((horizontalSpawnIndex <= horizontalSpawnHorizon))
@@ -237,26 +237,26 @@ public class LaneSpawner : MonoBehaviour
                     // have more entries than obj.
                     if (hPosition.x <= -horizontalSpawnHorizon + 2 || hPosition.x >= horizontalSpawnHorizon - 2)
                     {
-                        obj2 = obj[1];
+                        laneComponentPrefab = obj[1];
                     }
                     else
                     {
-                        obj2 = obj[generateRandomComponent(weightsVector)];
+                        laneComponentPrefab = obj[generateRandomComponent(weightsVector)];
                     }
                 }
                 else
                 {
-                    obj2 = obj[0];
+                    laneComponentPrefab = obj[0];
                 }
             }
             else
             {
-                obj2 = obj[0];
+                laneComponentPrefab = obj[0];
             }
 
             // Keeps the prefab's own height rather than the lane's y.
-            hPosition.y = obj2.transform.position.y;
-            instantiatedLaneComponent = Instantiate(obj2, hPosition, obj2.transform.localRotation) as GameObject;
+            hPosition.y = laneComponentPrefab.transform.position.y;
+            instantiatedLaneComponent = Instantiate(laneComponentPrefab, hPosition, laneComponentPrefab.transform.localRotation);
             instantiatedLaneComponent.transform.parent = spawnerParent;
             horizontalSpawnIndex = horizontalSpawnIndex + laneWidth;
         } // END WHILE
@@ -295,7 +295,7 @@ public class LaneSpawner : MonoBehaviour
             //Randomly choose a vehicle driving direction to be left to right or right to left
             randomDirection = Random.Range(0, 2);
             // The integer Range excludes its upper bound, so this is 0 or 1.
-            vehicleDirection = (LaneSpawner.direction)randomDirection;
+            vehicleDirection = (direction)randomDirection;
 
             // higher difficulty -> more frequent cars
             spawnInterval = minCarSpawnInterval;
@@ -377,7 +377,7 @@ public class LaneSpawner : MonoBehaviour
             // the lane's edge.
             if (vehicleDirection == direction.leftToRight && spawnProbability < 7) // Car moving in the +x direction - right
             {
-                GameObject vehicle = Instantiate(vehicles[Random.Range(0, vehicles.Length)], new Vector3(-10f, 0.05f, laneComponent.transform.position.z), Quaternion.identity) as GameObject;
+                GameObject vehicle = Instantiate(vehicles[Random.Range(0, vehicles.Length)], new Vector3(-horizontalSpawnHorizon, 0.05f, laneComponent.transform.position.z), Quaternion.identity);
                 vehicle.transform.Rotate(0, 90, 0);
                 vehicle.GetComponent<VehicleMover>().setSpeed(speed);
 
@@ -385,7 +385,7 @@ public class LaneSpawner : MonoBehaviour
 
             if (vehicleDirection == direction.rightToLeft && spawnProbability < 7) // Car moving in the -x direction - left
             {
-                GameObject vehicle = Instantiate(vehicles[Random.Range(0, vehicles.Length)], new Vector3(10f, 0.05f, laneComponent.transform.position.z), Quaternion.identity) as GameObject;
+                GameObject vehicle = Instantiate(vehicles[Random.Range(0, vehicles.Length)], new Vector3(horizontalSpawnHorizon, 0.05f, laneComponent.transform.position.z), Quaternion.identity);
                 vehicle.transform.Rotate(0, -90, 0);
                 // A negative speed moves the car toward -x.
                 vehicle.GetComponent<VehicleMover>().setSpeed(-speed);
