@@ -26,12 +26,12 @@ public class PlayerAnimation : MonoBehaviour
             // move.
             if (controller.prevGamePaused)
             {
-                if (UnityEngine.Input.GetButtonUp("Fire1"))
+                if (Input.GetButtonUp("Fire1"))
                 {
                     controller.prevGamePaused = false;
                 }
             }
-            else if (UnityEngine.Input.GetMouseButton(0))
+            else if (Input.GetMouseButton(0))
             {
                 playerAnimator.SetBool("moveStart", true);
                 characterAnimator.SetFloat("Blend", 1);

@@ -32,8 +32,7 @@ public class PlayerCollision : MonoBehaviour
 
             // The lane spawner started them, so only it can stop them.
             LaneSpawner laneSpawner = FindObjectOfType<LaneSpawner>();
-            ArrayList al = controller.getCoroutines();
-            foreach (Coroutine routine in al)
+            foreach (Coroutine routine in controller.getCoroutines())
             {
                 laneSpawner.StopCoroutine(routine);
             }
