@@ -111,12 +111,12 @@ public class GameOverStats : MonoBehaviour
     public void ActivateNotEnough()
     {
         // The view is shown and hidden through its scale, so the object stays active either way.
-        m_NotEnoughView.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+        m_NotEnoughView.GetComponent<RectTransform>().localScale = Vector3.one;
     }
 
     public void DeactivateNotEnough()
     {
-        m_NotEnoughView.GetComponent<RectTransform>().localScale = new Vector3(0, 0, 0);
+        m_NotEnoughView.GetComponent<RectTransform>().localScale = Vector3.zero;
     }
 
     private IEnumerator DisplayMainCanvas()

@@ -141,7 +141,7 @@ public class VRCameraFade : MonoBehaviour
         fadeType = fadeState.fadeOut;
 
         // Ends at opaque white whatever m_FadeColor is set to.
-        StartCoroutine(BeginFade(m_GameOverFadeOutColor, new Color(1, 1, 1, 1), duration)); // opaque white
+        StartCoroutine(BeginFade(m_GameOverFadeOutColor, Color.white, duration));
     }
 
     public void FadeOutBlack(float duration)
@@ -153,7 +153,7 @@ public class VRCameraFade : MonoBehaviour
         fadeType = fadeState.fadeOut;
 
         // Ends at opaque black whatever m_FadeColor is set to.
-        StartCoroutine(BeginFade(m_GameRestartFadeOutColor, new Color(0, 0, 0, 1), duration));
+        StartCoroutine(BeginFade(m_GameRestartFadeOutColor, Color.black, duration));
     }
     //Public function to start translation of background to transparent, uses the m_FadeDuration variable to 
     //affect how long it will take to fade that way

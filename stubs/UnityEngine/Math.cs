@@ -15,6 +15,8 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public static Vector3 zero => new Vector3(0, 0, 0);
+        public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
         public static Vector3 right => new Vector3(1, 0, 0);
@@ -82,6 +84,7 @@ namespace UnityEngine
         }
 
         public static Color black => new Color(0, 0, 0, 1);
+        public static Color white => new Color(1, 1, 1, 1);
 
         public static Color Lerp(Color a, Color b, float t)
         {
